@@ -20,6 +20,7 @@ using PELDEBEX.Utils.Common;
 using PELDEBEX.ServerCluster.Object;
 using PELDEBEX.ServerCluster.Client;
 using PELDEBEX.ServerCluster.Entity;
+using PELDEBEX.ServerCluster.Common;
 
 namespace PELDEBEX.Client.Entity
 {

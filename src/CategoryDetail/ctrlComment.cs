@@ -42,7 +42,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
 			{
 				// LanguageService is static and holds this handler; detaching it stops a disposed
 				// control being kept alive and relabelled.
-				PELDEBEX.Client.Language.LanguageService.OnLanguageChanged -= new PELDEBEX.Client.Language.LanguageChangedDlg(LanguageService_OnLanguageChanged);
+				PELDEBEX.Client.Language.LanguageService.LanguageChanged -= new PELDEBEX.Client.Language.LanguageChangedDlg(LanguageService_OnLanguageChanged);
 				if(components != null)
 				{
 					components.Dispose();
@@ -62,7 +62,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
 		private void initEvents()
 		{
 			this.m_txtComment.TextChanged        += new EventHandler(this.m_txtComment_TextChanged);
-			LanguageService.OnLanguageChanged += new LanguageChangedDlg(LanguageService_OnLanguageChanged);
+			LanguageService.LanguageChanged += new LanguageChangedDlg(LanguageService_OnLanguageChanged);
 		}
 		#endregion
 		#region Load & Get Data

@@ -27,7 +27,6 @@ using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Access.Cache.Shared;
 using PELDEBEX.Client.Framework.Attributes;
 using PELDEBEX.Client.Framework.Business;
-using PELDEBEX.Client.Entity.CategoryDetail.Ctrl;
 using PELDEBEX.Client.Framework.Entity.EntityDetail.EventArgs;
 
 using PELDEBEX.Library.FormLibrary;
@@ -89,7 +88,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
                 // calling this form.
                 ModuleInfoCollection.DefaultModule.RemoveSupportedEvent("Default.EventKeys.EntityNameChanged", new EventModuleHandler(OnEntityNameChanged));
 
-                LanguageService.OnLanguageChanged -= LanguageService_OnLanguageChanged;
+                LanguageService.LanguageChanged -= LanguageService_OnLanguageChanged;
 
                 if (components != null)
                     components.Dispose();
@@ -190,7 +189,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
             this.LostFocus += new EventHandler(frmCategory_LostFocus);
             EntityItemEvents.UpdateEntityItem += new UpdateEntityItemEventHandler(CategoryEvents_UpdateCategory);
             EntityItemEvents.RemoveEntityItem += new RemoveEntityItemEventHandler(EntityItemEvents_RemoveEntityItem);
-            LanguageService.OnLanguageChanged += LanguageService_OnLanguageChanged;
+            LanguageService.LanguageChanged += LanguageService_OnLanguageChanged;
         }
 
         public override void RegisterHandlers()
@@ -217,9 +216,9 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
 
             // A category parent nests the new category under it; a user parent or any other entity
             // places it under the category root.
-            if (newFormArgs.ParentEntity.EntityType == PELDEBEX.ServerCluster.Common.EntityType.CategoryType)
+            if (newFormArgs.ParentEntity.EntityType == PELDEBEX.ServerCluster.Common.EntityType.Category)
                 m_categoryLong.Category.ParentId = newFormArgs.ParentEntity.Id;
-            else if (newFormArgs.ParentEntity.EntityType == PELDEBEX.ServerCluster.Common.EntityType.UserType)
+            else if (newFormArgs.ParentEntity.EntityType == PELDEBEX.ServerCluster.Common.EntityType.User)
             {
                 m_categoryLong.Category.ParentId = CategoryDB.GetCategoryRoot().CategoryId;
             }
@@ -237,7 +236,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
             // The logged-in user always owns a new category, so a new category is never opened
             // read-only.
             m_categoryLong.Category.OwnerId = Global.Global.LoginUserId;
-            m_categoryLong.OwnerEntity = new EntityBase(EntityType.UserType, Global.Global.LoginUserId);
+            m_categoryLong.OwnerEntity = new EntityBase(EntityType.User, Global.Global.LoginUserId);
 
             m_imgCategory.Image = Control32IconList.ImageList.Images[Control32IconList.CategoryRoot];
 
@@ -307,7 +306,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
         {
             SetFormTitle();
 
-            m_lblTitle.Text = string.Format("Enter name and other information about this {0} here.", LibraryEntity.GetCurrentEntityName(PELDEBEX.ServerCluster.Common.EntityType.CategoryType, true, false));
+            m_lblTitle.Text = string.Format("Enter name and other information about this {0} here.", LibraryEntity.GetEntityName(PELDEBEX.ServerCluster.Common.EntityType.Category, true, false));
 
             return null;
         }
@@ -329,7 +328,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
             if (m_categoryLong.Category.Name.Trim() == string.Empty)
             {
                 PELDEBEXMessageBox.Show(this
-                    , string.Format(LanguageService.GetString("Common.Message.31"), LibraryEntity.GetCurrentEntityName(EntityType.CategoryType, true, false))
+                    , string.Format(LanguageService.GetString("Common.Message.31"), LibraryEntity.GetEntityName(EntityType.Category, true, false))
                     , LanguageService.GetString("Common.Message.32")
                     , MessageBoxButtons.OK
                     , MessageBoxIcon.Warning);
@@ -407,9 +406,9 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
             if (name == "")
             {
                 if (m_isModified == true)
-                    this.Text = string.Format(LanguageService.GetString("Common.Form.Detail.Title.Modified"), LibraryEntity.GetCurrentEntityName(EntityType.CategoryType, true, true));
+                    this.Text = string.Format(LanguageService.GetString("Common.Form.Detail.Title.Modified"), LibraryEntity.GetEntityName(EntityType.Category, true, true));
                 else
-                    this.Text = string.Format(LanguageService.GetString("Common.Form.Detail.Title.Untitled"), LibraryEntity.GetCurrentEntityName(EntityType.CategoryType, true, true));
+                    this.Text = string.Format(LanguageService.GetString("Common.Form.Detail.Title.Untitled"), LibraryEntity.GetEntityName(EntityType.Category, true, true));
             }
             else
             {
@@ -646,7 +645,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
             {
                 DialogResult dr;
                 dr = PELDEBEXMessageBox.Show(this
-                    , string.Format(LanguageService.GetString("Common.Message.3"), LibraryEntity.GetCurrentEntityName(EntityType.CategoryType, true, false))
+                    , string.Format(LanguageService.GetString("Common.Message.3"), LibraryEntity.GetEntityName(EntityType.Category, true, false))
                     , LanguageService.GetString("Common.Message.4")
                     , MessageBoxButtons.YesNoCancel
                     , MessageBoxIcon.Warning);
@@ -710,7 +709,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
             if (sender == this) // from me
                 return;
 
-            if (entityItem.EntityType != EntityType.CategoryType)
+            if (entityItem.EntityType != EntityType.Category)
                 return;
 
             // Only a loaded category has an Id known to the server; in New mode nothing can have
@@ -773,7 +772,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
             if (m_mode != Mode.Load)
                 return;
 
-            if (entityItem.EntityType != EntityType.CategoryType || entityItem.Id != m_categoryLong.Category.Id)
+            if (entityItem.EntityType != EntityType.Category || entityItem.Id != m_categoryLong.Category.Id)
             {
                 return;
             }
@@ -801,7 +800,7 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
             if (!LanguageService.Enabled)
                 return;
 
-            m_lblTitle.Text = string.Format(LanguageService.GetString("Form.Entity.CategoryDetail.frmCategory.m_lblTitle"), LibraryEntity.GetCurrentEntityName(EntityType.CategoryType, true, false));
+            m_lblTitle.Text = string.Format(LanguageService.GetString("Form.Entity.CategoryDetail.frmCategory.m_lblTitle"), LibraryEntity.GetEntityName(EntityType.Category, true, false));
 
             SetFormTitle();
 

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+
+namespace PELDEBEX.Client.Framework
+{
+    /// <summary>
+    /// Which module performs each action for the whole client.
+    /// </summary>
+    public sealed class ModuleInfoCollection
+    {
+        private static readonly ModuleInfoCollection Instance = new ModuleInfoCollection();
+
+        private readonly Dictionary<string, ModuleInfo> _modules = new Dictionary<string, ModuleInfo>();
+
+        public static DefaultModule DefaultModule { get; } = new DefaultModule();
+
+        public static ModuleInfoCollection InstanceOf()
+        {
+            return Instance;
+        }
+
+        public ModuleInfo this[string key]
+        {
+            get
+            {
+                if (!_modules.TryGetValue(key, out var moduleInfo))
+                {
+                    moduleInfo = new ModuleInfo();
+                    _modules.Add(key, moduleInfo);
+                }
+                return moduleInfo;
+            }
+        }
+    }
+
+    public sealed class ModuleInfo
+    {
+        private IModule _primaryModule;
+
+        /// <summary>
+        /// The module registered as primary for the action, else the default module.
+        /// </summary>
+        public IModule PrimaryModule
+        {
+            get { return _primaryModule ?? ModuleInfoCollection.DefaultModule; }
+            set { _primaryModule = value; }
+        }
+    }
+
+    /// <summary>
+    /// Performs the actions that no module has taken, which is none, and keeps the client's event
+    /// handlers by key.
+    /// </summary>
+    public sealed class DefaultModule : IModule
+    {
+        private readonly Dictionary<string, EventModuleHandler> _events = new Dictionary<string, EventModuleHandler>();
+
+        public EventArgs PerformAction(string key, object sender, EventArgs e)
+        {
+            return null;
+        }
+
+        public void AddSupportedEvent(string key, EventModuleHandler handler)
+        {
+            _events.TryGetValue(key, out var handlers);
+            _events[key] = handlers + handler;
+        }
+
+        public void RemoveSupportedEvent(string key, EventModuleHandler handler)
+        {
+            if (_events.TryGetValue(key, out var handlers))
+            {
+                _events[key] = handlers - handler;
+            }
+        }
+    }
+}
