@@ -97,113 +97,124 @@ namespace PELDEBEX.Client.Entity
             // 1. Đặt các điều khiển về trạng thái mặc định
             // Đánh dấu đang ở chế độ LoadSharing để tránh xử lý không cần thiết khi ItemCheck được gọi
             _isLoaded = true;
-
-            // Xóa tất cả các checkbox đang hiển thị trong control chkUsers
-            chkUsers.Items.Clear();
-
-            // 2. Đọc thông tin về thư mục cha của thư mục hiện tại
-            // Phương thức Read trả về thông tin của thư mục cha, bao gồm danh sách người dùng được chia sẻ
-            CategoryLong parent = CategoryDB.Read(category.Category.ParentId);
-
-            // Kiểm tra xem thư mục cha có được chia sẻ với ai không
-            // Nếu SharedToUsers.Count == 0, tức là chỉ có chủ sở hữu gốc mới truy cập được
-            if (parent.SharedToUsers.Count == 0)
+            try
             {
-                // Hiển thị thông báo cho biết chỉ có chủ gốc mới có quyền truy cập cả cây thư mục này
-                this.lblSharing.Text = LanguageService.GetString(SharingString.OnlyOwner, EntityName.Category.ToLower(), parent.Category.Name);
+                // Xóa tất cả các checkbox đang hiển thị trong control chkUsers
+                chkUsers.Items.Clear();
 
-                // Ẩn tất cả các điều khiển tương tác khác
-                this.chkUsers.Visible = false;
-                // When the parent is shared with no one, only the owner has access, so nothing can
-                // be offered; the list stays empty and hidden.
-                this.btnCheckAll.Visible = false;
-                this.btnUncheckAll.Visible = false;
-            }
-            else
-            {
-                // 3. Đọc danh sách tất cả người dùng từ cache
-                IList<UserItem> allUsers = UserDB.ReadAll();
+                // A reused control shows the list, both buttons and the generic caption again; the
+                // branches below hide them where nothing can be offered.
+                this.lblSharing.Text = LanguageService.GetString(EntityTabString.Sharing);
+                this.chkUsers.Visible = true;
+                this.btnCheckAll.Visible = true;
+                this.btnUncheckAll.Visible = true;
 
-                // 4. Tạo các từ điển để lưu trạng thái chia sẻ và thông tin người dùng
+                // 2. Đọc thông tin về thư mục cha của thư mục hiện tại
+                // Phương thức Read trả về thông tin của thư mục cha, bao gồm danh sách người dùng được chia sẻ
+                CategoryLong parent = CategoryDB.Read(category.Category.ParentId);
 
-                // Từ điển chứa thông tin về người dùng, với key là ID của người dùng và value là đối tượng UserItem chứa thông tin đó
-                Dictionary<Guid, UserItem> allUsersDictionary = new Dictionary<Guid, UserItem>();
-
-                // Từ điển chứa trạng thái chia sẻ (checked/unchecked) của tất cả người dùng trong hệ thống
-                // Key là ID người dùng, value là giá trị boolean (true: được chia sẻ, false: không được chia sẻ)
-                Dictionary<Guid, bool> allUsersCheckStateDictionary = new Dictionary<Guid, bool>();
-
-                // Duyệt qua danh sách tất cả người dùng để khởi tạo từ điển
-                foreach (var user in allUsers)
+                // Kiểm tra xem thư mục cha có được chia sẻ với ai không
+                // Nếu SharedToUsers.Count == 0, tức là chỉ có chủ sở hữu gốc mới truy cập được
+                if (parent.SharedToUsers.Count == 0)
                 {
-                    // Add throws ArgumentException on a duplicate key, so the ids from
-                    // UserDB.ReadAll must be unique, or the whole load fails.
-                    allUsersDictionary.Add(user.Id, user);         // Thêm thông tin người dùng vào từ điển
-                    allUsersCheckStateDictionary.Add(user.Id, false); // Ban đầu, tất cả người dùng đều chưa được chia sẻ
+                    // Hiển thị thông báo cho biết chỉ có chủ gốc mới có quyền truy cập cả cây thư mục này
+                    this.lblSharing.Text = LanguageService.GetString(SharingString.OnlyOwner, EntityName.Category.ToLower(), parent.Category.Name);
+
+                    // Ẩn tất cả các điều khiển tương tác khác
+                    this.chkUsers.Visible = false;
+                    // When the parent is shared with no one, only the owner has access, so nothing can
+                    // be offered; the list stays empty and hidden.
+                    this.btnCheckAll.Visible = false;
+                    this.btnUncheckAll.Visible = false;
                 }
-
-                // 5. Xác định những người dùng được phép truy cập
-
-                // HashSet để lưu ID của người dùng được phép truy cập thư mục này
-                HashSet<Guid> allowedUsersDictionary = new HashSet<Guid>();
-
-                // Thêm người dùng từ thư mục cha vào HashSet
-                // Theo business rule: người dùng chỉ được chia sẻ nếu thư mục cha cũng chia sẻ cho người đó
-                foreach (var userId in parent.SharedToUsers)
+                else
                 {
-                    // A user can be offered only if the parent is also shared with them.
-                    // HashSet.Add ignores repeats, so duplicate ids in the parent list are
-                    // harmless.
-                    allowedUsersDictionary.Add(userId);
-                }
+                    // 3. Đọc danh sách tất cả người dùng từ cache
+                    IList<UserItem> allUsers = UserDB.ReadAll();
 
-                // Thêm chủ sở hữu của thư mục cha vào HashSet (nếu chưa có)
-                if (parent.Category.OwnerId != Global.Global.LoginContactId)
-                {
-                    // The parent's owner stays offered even when not in the parent's share list.
-                    // The test compares against LoginContactId, not LoginUserId.
-                    allowedUsersDictionary.Add(parent.Category.OwnerId);
-                }
+                    // 4. Tạo các từ điển để lưu trạng thái chia sẻ và thông tin người dùng
 
-                // Cập nhật trạng thái checked cho những người dùng đã được chia sẻ trong thư mục này
-                foreach (var userId in category.SharedToUsers)
-                {
-                    // The indexer adds a key when the shared user is not in allUsers. The
-                    // ContainsKey test below skips such ids, so a share to a user missing from the
-                    // cache is never shown.
-                    allUsersCheckStateDictionary[userId] = true;
-                }
+                    // Từ điển chứa thông tin về người dùng, với key là ID của người dùng và value là đối tượng UserItem chứa thông tin đó
+                    Dictionary<Guid, UserItem> allUsersDictionary = new Dictionary<Guid, UserItem>();
 
-                // 6 & 7. Thêm những người dùng được phép vào list control chkUsers
-                foreach (var userLogin in allUsersCheckStateDictionary)
-                {
-                    // Kiểm tra xem người dùng có tồn tại trong từ điển thông tin người dùng và 
-                    // không phải là chủ sở hữu của thư mục
-                    if (allUsersDictionary.ContainsKey(userLogin.Key) && userLogin.Key != category.Category.OwnerId)
+                    // Từ điển chứa trạng thái chia sẻ (checked/unchecked) của tất cả người dùng trong hệ thống
+                    // Key là ID người dùng, value là giá trị boolean (true: được chia sẻ, false: không được chia sẻ)
+                    Dictionary<Guid, bool> allUsersCheckStateDictionary = new Dictionary<Guid, bool>();
+
+                    // Duyệt qua danh sách tất cả người dùng để khởi tạo từ điển
+                    foreach (var user in allUsers)
                     {
-                        // Chuyển đổi giá trị boolean thành CheckState
-                        CheckState checkState = userLogin.Value ? CheckState.Checked : CheckState.Unchecked;
+                        // Add throws ArgumentException on a duplicate key, so the ids from
+                        // UserDB.ReadAll must be unique, or the whole load fails.
+                        allUsersDictionary.Add(user.Id, user);         // Thêm thông tin người dùng vào từ điển
+                        allUsersCheckStateDictionary.Add(user.Id, false); // Ban đầu, tất cả người dùng đều chưa được chia sẻ
+                    }
 
-                        // Kiểm tra quyền truy cập - chỉ hiển thị người dùng được phép
-                        if (allowedUsersDictionary.Contains(userLogin.Key))
+                    // 5. Xác định những người dùng được phép truy cập
+
+                    // HashSet để lưu ID của người dùng được phép truy cập thư mục này
+                    HashSet<Guid> allowedUsersDictionary = new HashSet<Guid>();
+
+                    // Thêm người dùng từ thư mục cha vào HashSet
+                    // Theo business rule: người dùng chỉ được chia sẻ nếu thư mục cha cũng chia sẻ cho người đó
+                    foreach (var userId in parent.SharedToUsers)
+                    {
+                        // A user can be offered only if the parent is also shared with them.
+                        // HashSet.Add ignores repeats, so duplicate ids in the parent list are
+                        // harmless.
+                        allowedUsersDictionary.Add(userId);
+                    }
+
+                    // Thêm chủ sở hữu của thư mục cha vào HashSet (nếu chưa có)
+                    if (parent.Category.OwnerId != Global.Global.LoginContactId)
+                    {
+                        // The parent's owner stays offered even when not in the parent's share list.
+                        // The test compares against LoginContactId, not LoginUserId.
+                        allowedUsersDictionary.Add(parent.Category.OwnerId);
+                    }
+
+                    // Cập nhật trạng thái checked cho những người dùng đã được chia sẻ trong thư mục này
+                    foreach (var userId in category.SharedToUsers)
+                    {
+                        // The indexer adds a key when the shared user is not in allUsers. The
+                        // ContainsKey test below skips such ids, so a share to a user missing from the
+                        // cache is never shown.
+                        allUsersCheckStateDictionary[userId] = true;
+                    }
+
+                    // 6 & 7. Thêm những người dùng được phép vào list control chkUsers
+                    foreach (var userLogin in allUsersCheckStateDictionary)
+                    {
+                        // Kiểm tra xem người dùng có tồn tại trong từ điển thông tin người dùng và 
+                        // không phải là chủ sở hữu của thư mục
+                        if (allUsersDictionary.ContainsKey(userLogin.Key) && userLogin.Key != category.Category.OwnerId)
                         {
-                            // Thêm người dùng vào list control với tên tương ứng và trạng thái checked phù hợp
-                            chkUsers.Items.Add(userLogin.Key, allUsersDictionary[userLogin.Key].Name, checkState, true);
+                            // Chuyển đổi giá trị boolean thành CheckState
+                            CheckState checkState = userLogin.Value ? CheckState.Checked : CheckState.Unchecked;
+
+                            // Kiểm tra quyền truy cập - chỉ hiển thị người dùng được phép
+                            if (allowedUsersDictionary.Contains(userLogin.Key))
+                            {
+                                // Thêm người dùng vào list control với tên tương ứng và trạng thái checked phù hợp
+                                chkUsers.Items.Add(userLogin.Key, allUsersDictionary[userLogin.Key].Name, checkState, true);
+                            }
                         }
                     }
+                    // 8. Sắp xếp và hiển thị danh sách
+                    // Tạo một danh sách tạm thời để sắp xếp
+                    // Sắp xếp theo tên người dùng để dễ tìm kiếm
+                    IList<CheckedListBoxItem> sortedItems = chkUsers.Items.OrderBy(item => item.Description).ToList();
+                    // OrderBy is lazy over Items, so ToList must materialise the sorted copy before
+                    // Clear. If it ran after Clear, the list would come back empty.
+                    chkUsers.Items.Clear();
+                    chkUsers.Items.AddRange(sortedItems.ToArray());
                 }
-                // 8. Sắp xếp và hiển thị danh sách
-                // Tạo một danh sách tạm thời để sắp xếp
-                // Sắp xếp theo tên người dùng để dễ tìm kiếm
-                IList<CheckedListBoxItem> sortedItems = chkUsers.Items.OrderBy(item => item.Description).ToList();
-                // OrderBy is lazy over Items, so ToList must materialise the sorted copy before
-                // Clear. If it ran after Clear, the list would come back empty.
-                chkUsers.Items.Clear();
-                chkUsers.Items.AddRange(sortedItems.ToArray());
             }
-
-            // Đặt lại cờ _isLoaded = false khi hoàn thành việc load
-            _isLoaded = false;
+            finally
+            {
+                // Đặt lại cờ _isLoaded = false khi hoàn thành việc load
+                _isLoaded = false;
+            }
         }
 
         // ========================================================================
@@ -224,133 +235,146 @@ namespace PELDEBEX.Client.Entity
             // 1. Đặt các điều khiển về trạng thái mặc định
             // Đánh dấu đang ở chế độ NewSharing để tránh xử lý không cần thiết khi ItemCheck được gọi
             _isLoaded = true;
-
-            // Xóa tất cả các checkbox đang hiển thị trong control chkUsers
-            chkUsers.Items.Clear();
-
-            // 2. Đọc thông tin về thư mục cha của thư mục hiện tại
-            // Phương thức Read trả về thông tin của thư mục cha, bao gồm danh sách người dùng được chia sẻ
-            CategoryLong parent = CategoryDB.Read(category.Category.ParentId);
-
-            // Kiểm tra quyền CREATE trên thư mục hiện tại
-            // Quyền CREATE phải là ALLOW thì mới có quyền tạo, thêm sửa xóa
-            // Nếu không có quyền này, không hiển thị các phần tử để thay đổi chia sẻ
-            if (!PermissionDB.IsAuthorized(category.Category, AccessRight.Create))
+            try
             {
-                // Hiển thị thông báo cho biết không có quyền tạo thư mục mới
-                this.lblSharing.Text = LanguageService.GetString(SharingString.NoCreatePermission,
-                    EntityName.CategoryPlural.ToLower(), EntityName.Category.ToLower());
+                // Xóa tất cả các checkbox đang hiển thị trong control chkUsers
+                chkUsers.Items.Clear();
 
-                // Ẩn danh sách người dùng, nút check all và uncheck all
-                this.chkUsers.Visible = false;
-                // Without Create permission on the category, the list and both buttons are hidden
-                // and the list stays empty.
-                this.btnCheckAll.Visible = false;
-                this.btnUncheckAll.Visible = false;
-            }
-            // Xử lý logic kiểm tra quyền dựa vào thư mục cha
-            else
-            {
-                // Kiểm tra xem thư mục cha có được chia sẻ với ai không
-                // Nếu SharedToUsers.Count == 0, tức là chỉ có chủ sở hữu gốc mới truy cập được
-                if (parent.SharedToUsers.Count == 0)
+                // A reused control shows the list, both buttons and the generic caption again; the
+                // branches below hide them where nothing can be offered.
+                this.lblSharing.Text = LanguageService.GetString(EntityTabString.Sharing);
+                this.chkUsers.Visible = true;
+                this.btnCheckAll.Visible = true;
+                this.btnUncheckAll.Visible = true;
+
+                // 2. Đọc thông tin về thư mục cha của thư mục hiện tại
+                // Phương thức Read trả về thông tin của thư mục cha, bao gồm danh sách người dùng được chia sẻ
+                CategoryLong parent = CategoryDB.Read(category.Category.ParentId);
+
+                // Kiểm tra quyền CREATE trên thư mục hiện tại
+                // Quyền CREATE phải là ALLOW thì mới có quyền tạo, thêm sửa xóa
+                // Nếu không có quyền này, không hiển thị các phần tử để thay đổi chia sẻ
+                if (!PermissionDB.IsAuthorized(category.Category, AccessRight.Create))
                 {
-                    // Hiển thị thông báo cho biết chỉ có chủ gốc mới có quyền truy cập cả cây thư mục này
-                    this.lblSharing.Text = LanguageService.GetString(SharingString.OnlyOwner, EntityName.Category.ToLower(), parent.Category.Name);
+                    // Hiển thị thông báo cho biết không có quyền tạo thư mục mới
+                    this.lblSharing.Text = LanguageService.GetString(SharingString.NoCreatePermission,
+                        EntityName.CategoryPlural.ToLower(), EntityName.Category.ToLower());
 
-                    // Ẩn tất cả các điều khiển tương tác khác
+                    // Ẩn danh sách người dùng, nút check all và uncheck all
                     this.chkUsers.Visible = false;
-                    // This is the same owner-only case as in LoadSharing, checked after the
-                    // permission test.
+                    // Without Create permission on the category, the list and both buttons are hidden
+                    // and the list stays empty.
                     this.btnCheckAll.Visible = false;
                     this.btnUncheckAll.Visible = false;
                 }
-                // Với thư mục gốc, cho phép chia sẻ với tất cả người dùng
-                else if (category.Category.ParentId == CategoryDB.GetCategoryRoot().CategoryId)
-                {
-                    // Duyệt qua tất cả người dùng và thêm vào list control với trạng thái unchecked
-                    foreach (var user in UserDB.ReadAll())
-                    {
-                        // Loại bỏ người dùng hiện tại khỏi danh sách chia sẻ
-                        if (user.Id != Global.Global.LoginUserId)
-                        {
-                            // Thêm từng người dùng vào danh sách với trạng thái unchecked
-                            chkUsers.Items.Add(user.Id, user.Name, CheckState.Unchecked, true);
-                        }
-                    }
-                }
-                // Đối với thư mục cấp 2, chỉ cho phép chia sẻ với những người thuộc thư mục cha
+                // Xử lý logic kiểm tra quyền dựa vào thư mục cha
                 else
                 {
-                    // 3. Đọc danh sách tất cả người dùng từ cache
-                    IList<UserItem> allUsers = UserDB.ReadAll();
-
-                    // 4. Tạo các từ điển để lưu trạng thái chia sẻ và thông tin người dùng
-
-                    // Từ điển chứa thông tin về người dùng, với key là ID của người dùng và value là đối tượng UserItem chứa thông tin đó
-                    Dictionary<Guid, UserItem> allUsersDictionary = new Dictionary<Guid, UserItem>();
-
-                    // Từ điển chứa trạng thái chia sẻ (checked/unchecked) của tất cả người dùng trong hệ thống
-                    // Key là ID người dùng, value là giá trị boolean (true: được chia sẻ, false: không được chia sẻ)
-                    Dictionary<Guid, bool> allUsersCheckStateDictionary = new Dictionary<Guid, bool>();
-
-                    // Duyệt qua danh sách tất cả người dùng để khởi tạo từ điển
-                    foreach (var user in allUsers)
+                    // Kiểm tra xem thư mục cha có được chia sẻ với ai không
+                    // Nếu SharedToUsers.Count == 0, tức là chỉ có chủ sở hữu gốc mới truy cập được
+                    if (parent.SharedToUsers.Count == 0)
                     {
-                        // The same uniqueness rule as in LoadSharing applies: a repeated user id
-                        // throws here.
-                        allUsersDictionary.Add(user.Id, user);            // Thêm thông tin người dùng vào từ điển
-                        allUsersCheckStateDictionary.Add(user.Id, false); // Ban đầu, tất cả người dùng đều chưa được đánh dấu
+                        // Hiển thị thông báo cho biết chỉ có chủ gốc mới có quyền truy cập cả cây thư mục này
+                        this.lblSharing.Text = LanguageService.GetString(SharingString.OnlyOwner, EntityName.Category.ToLower(), parent.Category.Name);
+
+                        // Ẩn tất cả các điều khiển tương tác khác
+                        this.chkUsers.Visible = false;
+                        // This is the same owner-only case as in LoadSharing, checked after the
+                        // permission test.
+                        this.btnCheckAll.Visible = false;
+                        this.btnUncheckAll.Visible = false;
                     }
-
-                    // Cập nhật trạng thái cho những người dùng đã được chia sẻ trong thư mục cha
-                    foreach (var userId in parent.SharedToUsers)
+                    // Với thư mục gốc, cho phép chia sẻ với tất cả người dùng
+                    else if (category.Category.ParentId == CategoryDB.GetCategoryRoot().CategoryId)
                     {
-                        // For a new category, the ticks come from the parent's share list, not the
-                        // category's own. Only these users are listed below, so every listed user
-                        // starts ticked. For example, a parent shared with 2 users plus its owner
-                        // shows 3 ticked rows, less the login user if among them.
-                        allUsersCheckStateDictionary[userId] = true;
-                    }
-
-                    // Đảm bảo chủ sở hữu của thư mục cha luôn được bao gồm trong danh sách chia sẻ
-                    if (parent.Category.OwnerId != Guid.Empty)
-                    {
-                        // The parent's owner is forced to true, so the owner is listed and
-                        // pre-ticked even when absent from parent.SharedToUsers. Guid.Empty is
-                        // treated as "no owner" and skipped.
-                        allUsersCheckStateDictionary[parent.Category.OwnerId] = true;
-                    }
-
-                    // 6 & 7. Thêm những người dùng từ thư mục cha vào list control chkUsers
-                    foreach (var userLogin in allUsersCheckStateDictionary)
-                    {
-                        // Loại bỏ người dùng hiện tại khỏi danh sách chia sẻ
-                        if (userLogin.Key != Global.Global.LoginUserId)
+                        // Duyệt qua tất cả người dùng và thêm vào list control với trạng thái unchecked
+                        foreach (var user in UserDB.ReadAll())
                         {
-                            // Chuyển đổi giá trị boolean thành CheckState
-                            CheckState checkState = userLogin.Value ? CheckState.Checked : CheckState.Unchecked;
-
-                            // Chỉ thêm những người dùng được đánh dấu trong thư mục cha
-                            if (userLogin.Value)
+                            // Loại bỏ người dùng hiện tại khỏi danh sách chia sẻ
+                            if (user.Id != Global.Global.LoginUserId)
                             {
-                                // Thêm người dùng vào list control với tên tương ứng và trạng thái checked phù hợp
-                                chkUsers.Items.Add(userLogin.Key, allUsersDictionary[userLogin.Key].Name, checkState, true);
+                                // Thêm từng người dùng vào danh sách với trạng thái unchecked
+                                chkUsers.Items.Add(user.Id, user.Name, CheckState.Unchecked, true);
                             }
                         }
                     }
+                    // Đối với thư mục cấp 2, chỉ cho phép chia sẻ với những người thuộc thư mục cha
+                    else
+                    {
+                        // 3. Đọc danh sách tất cả người dùng từ cache
+                        IList<UserItem> allUsers = UserDB.ReadAll();
 
-                    // 8. Sắp xếp danh sách theo tên người dùng để dễ tìm kiếm
-                    IList<CheckedListBoxItem> sortedItems = chkUsers.Items.OrderBy(item => item.Description).ToList();
-                    // The sorted copy is materialised before Clear, for the same reason as in
-                    // LoadSharing.
-                    chkUsers.Items.Clear();
-                    chkUsers.Items.AddRange(sortedItems.ToArray());
+                        // 4. Tạo các từ điển để lưu trạng thái chia sẻ và thông tin người dùng
+
+                        // Từ điển chứa thông tin về người dùng, với key là ID của người dùng và value là đối tượng UserItem chứa thông tin đó
+                        Dictionary<Guid, UserItem> allUsersDictionary = new Dictionary<Guid, UserItem>();
+
+                        // Từ điển chứa trạng thái chia sẻ (checked/unchecked) của tất cả người dùng trong hệ thống
+                        // Key là ID người dùng, value là giá trị boolean (true: được chia sẻ, false: không được chia sẻ)
+                        Dictionary<Guid, bool> allUsersCheckStateDictionary = new Dictionary<Guid, bool>();
+
+                        // Duyệt qua danh sách tất cả người dùng để khởi tạo từ điển
+                        foreach (var user in allUsers)
+                        {
+                            // The same uniqueness rule as in LoadSharing applies: a repeated user id
+                            // throws here.
+                            allUsersDictionary.Add(user.Id, user);            // Thêm thông tin người dùng vào từ điển
+                            allUsersCheckStateDictionary.Add(user.Id, false); // Ban đầu, tất cả người dùng đều chưa được đánh dấu
+                        }
+
+                        // Cập nhật trạng thái cho những người dùng đã được chia sẻ trong thư mục cha
+                        foreach (var userId in parent.SharedToUsers)
+                        {
+                            // For a new category, the ticks come from the parent's share list, not the
+                            // category's own. Only these users are listed below, so every listed user
+                            // starts ticked. For example, a parent shared with 2 users plus its owner
+                            // shows 3 ticked rows, less the login user if among them.
+                            allUsersCheckStateDictionary[userId] = true;
+                        }
+
+                        // Đảm bảo chủ sở hữu của thư mục cha luôn được bao gồm trong danh sách chia sẻ
+                        if (parent.Category.OwnerId != Guid.Empty)
+                        {
+                            // The parent's owner is forced to true, so the owner is listed and
+                            // pre-ticked even when absent from parent.SharedToUsers. Guid.Empty is
+                            // treated as "no owner" and skipped.
+                            allUsersCheckStateDictionary[parent.Category.OwnerId] = true;
+                        }
+
+                        // 6 & 7. Thêm những người dùng từ thư mục cha vào list control chkUsers
+                        foreach (var userLogin in allUsersCheckStateDictionary)
+                        {
+                            // Loại bỏ người dùng hiện tại khỏi danh sách chia sẻ
+                            if (userLogin.Key != Global.Global.LoginUserId)
+                            {
+                                // Chuyển đổi giá trị boolean thành CheckState
+                                CheckState checkState = userLogin.Value ? CheckState.Checked : CheckState.Unchecked;
+
+                                // Chỉ thêm những người dùng được đánh dấu trong thư mục cha
+                                // A parent share or owner missing from the user cache is skipped, as in
+                                // LoadSharing.
+                                if (userLogin.Value && allUsersDictionary.ContainsKey(userLogin.Key))
+                                {
+                                    // Thêm người dùng vào list control với tên tương ứng và trạng thái checked phù hợp
+                                    chkUsers.Items.Add(userLogin.Key, allUsersDictionary[userLogin.Key].Name, checkState, true);
+                                }
+                            }
+                        }
+
+                        // 8. Sắp xếp danh sách theo tên người dùng để dễ tìm kiếm
+                        IList<CheckedListBoxItem> sortedItems = chkUsers.Items.OrderBy(item => item.Description).ToList();
+                        // The sorted copy is materialised before Clear, for the same reason as in
+                        // LoadSharing.
+                        chkUsers.Items.Clear();
+                        chkUsers.Items.AddRange(sortedItems.ToArray());
+                    }
                 }
             }
-
-            // Đặt lại cờ _isLoaded = false khi hoàn thành việc load
-            _isLoaded = false;
+            finally
+            {
+                // Đặt lại cờ _isLoaded = false khi hoàn thành việc load
+                _isLoaded = false;
+            }
         }
 
         public void GetSharing(CategoryLong categoryLong)

@@ -76,6 +76,12 @@ namespace PELDEBEX.Client.Entity
             // Suppresses Modified while items are added; every early return must reset it, or
             // later user checks would never be reported.
             m_isLoading = true;
+            // A reload starts from an empty, shown list and the default title.
+            m_chkUsersList.Items.Clear();
+            m_lbSharingTitle.Text = "Choose users to share with";
+            this.m_chkUsersList.Visible = true;
+            this.m_cmdCheckAll.Visible = true;
+            this.m_cmdUncheckAll.Visible = true;
             CategoryLong parentLong = CategoryDB.Read(category.Category.ParentId);
 
             if (parentLong.SharedToUsers.Count == 0)
@@ -109,8 +115,8 @@ namespace PELDEBEX.Client.Entity
 
             foreach (Guid userId in category.SharedToUsers)
             {
-                // Indexer assignment adds the key if the user is not in UserDB.ReadAll, and line
-                // 118 would then throw KeyNotFoundException on usersMap.
+                // Indexer assignment adds the key if the user is not in UserDB.ReadAll; such a
+                // user is skipped below.
                 allUsersMap[userId] = true;
             }
 
@@ -118,7 +124,7 @@ namespace PELDEBEX.Client.Entity
             {
                 // The owner is never listed, so GetSharing never returns the owner among the
                 // shared users.
-                if (pair.Key == category.Category.OwnerId) continue;
+                if (pair.Key == category.Category.OwnerId || !usersMap.ContainsKey(pair.Key)) continue;
 
                 CheckState check = pair.Value ? CheckState.Checked : CheckState.Unchecked;
                 // Users already shared with stay listed even if the parent no longer shares with
@@ -201,9 +207,9 @@ namespace PELDEBEX.Client.Entity
                     if (pair.Key == Global.Global.LoginUserId) continue; // user is the owner.
 
                     CheckState check = pair.Value ? CheckState.Checked : CheckState.Unchecked;
-                    // Only users the parent is shared with, plus the parent owner, are offered,
-                    // and they start checked.
-                    if (!pair.Value) continue;
+                    // Only users the parent is shared with, plus the parent owner, are offered if
+                    // the user list holds them, and they start checked.
+                    if (!pair.Value || !usersMap.ContainsKey(pair.Key)) continue;
                     m_chkUsersList.Items.Add(pair.Key, usersMap[pair.Key].Name, check, true);
                 }
             }

@@ -61,7 +61,7 @@ namespace PELDEBEX.Client.Tests
         [Fact]
         public void MissingCategory_IsReported_AndTheActionReturnsNull()
         {
-            var form = Create();
+            var form = Create<FrmCategory>();
             EventArgs result = EventArgs.Empty;
             var captions = Answering(DialogResult.OK,
                 () => result = form.PerformAction(Actions.Browse, null, new LoadFormArgs(new EntityBase(EntityType.Category, Guid.NewGuid()))));
@@ -105,6 +105,31 @@ namespace PELDEBEX.Client.Tests
             var underUnshared = NewUnder(EntityType.Category, Private);
             Assert.Equal(string.Empty, Rows(underUnshared));
             Assert.Equal("The parent category 'Private' is shared with nobody.", Named<LabelControl>(underUnshared, "lblSharing").Text);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Sharing_SkipsUsersMissingFromTheUserList_AndAReloadShowsTheListOnceTheParentIsShared(bool older)
+        {
+            var gone = Guid.NewGuid();
+            Share(Projects);
+            var form = older
+                ? Open<Entity.CategoryDetail.FrmCategory>("Entity.CategoryDetail.SupportedKeys.LoadCategory", new LoadFormArgs(new EntityBase(EntityType.Category, Q1)))
+                : (Form)Browse(Q1);
+            One<ctrlBaseTabControl>(form).SelectedTabPageIndex = 2;
+            Assert.False(One<CheckedListBoxControl>(form).Visible);
+
+            Share(Projects, Bob, gone);
+            Share(Q1, Bob, gone);
+            Share(Q1, Bob, gone);
+            Assert.True(One<CheckedListBoxControl>(form).Visible);
+            Assert.Equal("+Bob", Rows(form));
+            Assert.Equal(older ? "Choose users to share with" : "Share with other users:", Named<LabelControl>(form, older ? "m_lbSharingTitle" : "lblSharing").Text);
+
+            Assert.Equal("+Bob", Rows(older
+                ? Open<Entity.CategoryDetail.FrmCategory>("Entity.CategoryDetail.SupportedKeys.NewCategory", new NewFormArgs(new ServerCluster.Object.Entity(EntityType.Category, Projects)))
+                : NewUnder(EntityType.Category, Projects)));
         }
 
         [Fact]
@@ -182,6 +207,16 @@ namespace PELDEBEX.Client.Tests
                 LanguageService.LoadLanguage(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", "English.txt"));
                 File.Delete(file);
             }
+        }
+
+        /// <summary>
+        /// Stores the category shared with just these users, as a save in another dialog does.
+        /// </summary>
+        private void Share(Guid categoryId, params Guid[] users)
+        {
+            var category = CategoryDB.Read(categoryId);
+            category.SharedToUsers = users.ToList();
+            CategoryDB.Update(this, category);
         }
 
         /// <summary>

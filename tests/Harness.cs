@@ -26,6 +26,7 @@ namespace PELDEBEX.Client.Tests
         protected static readonly Guid Dave = new Guid("00000000-0000-0000-0001-000000000004");
         protected static readonly Guid Root = new Guid("00000000-0000-0000-0003-000000000001");
         protected static readonly Guid Projects = new Guid("00000000-0000-0000-0003-000000000002");
+        protected static readonly Guid Q1 = new Guid("00000000-0000-0000-0003-000000000003");
         protected static readonly Guid Private = new Guid("00000000-0000-0000-0003-000000000004");
         protected static readonly Guid Recipes = new Guid("00000000-0000-0000-0003-000000000005");
 
@@ -45,9 +46,9 @@ namespace PELDEBEX.Client.Tests
             ServerProvider.Server = new StandInServer(DataFile);
         }
 
-        protected FrmCategory Create()
+        protected T Create<T>() where T : BaseForm, new()
         {
-            var form = new FrmCategory();
+            var form = new T();
             _forms.Add(form);
             return form;
         }
@@ -55,9 +56,9 @@ namespace PELDEBEX.Client.Tests
         /// <summary>
         /// A shown dialog on which the action has been performed.
         /// </summary>
-        protected FrmCategory Open(string action, EventArgs args)
+        protected T Open<T>(string action, EventArgs args) where T : BaseForm, new()
         {
-            var form = Create();
+            var form = Create<T>();
             form.PerformAction(action, null, args);
             form.Show();
             Application.DoEvents();
@@ -66,12 +67,12 @@ namespace PELDEBEX.Client.Tests
 
         protected FrmCategory NewUnder(EntityType parentType, Guid parentId)
         {
-            return Open(Actions.New, new NewFormArgs(new ServerCluster.Object.Entity(parentType, parentId)));
+            return Open<FrmCategory>(Actions.New, new NewFormArgs(new ServerCluster.Object.Entity(parentType, parentId)));
         }
 
         protected FrmCategory Browse(Guid categoryId)
         {
-            return Open(Actions.Browse, new LoadFormArgs(new EntityBase(EntityType.Category, categoryId)));
+            return Open<FrmCategory>(Actions.Browse, new LoadFormArgs(new EntityBase(EntityType.Category, categoryId)));
         }
 
         protected static void Click(Control form, string buttonName)

@@ -351,8 +351,8 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
 
             try
             {
-                // Kept on top while the save runs and any dialogs it raises; the finally always
-                // drops TopMost afterwards, even if "Always on top" was checked.
+                // Kept on top while the save runs and any dialogs it raises; the finally then
+                // restores what "Always on top" says.
                 this.TopMost = true;
                 if (m_mode == Mode.New)
                     CategoryDB.Insert(this, m_categoryLong);
@@ -373,9 +373,9 @@ namespace PELDEBEX.Client.Entity.CategoryDetail
             }
             finally
             {
-                // Pending window messages are processed before TopMost is cleared.
+                // Pending window messages are processed before TopMost is set back.
                 Application.DoEvents();
-                this.TopMost = false;
+                this.TopMost = m_chkTopMost.Checked;
             }
 
             // Reached only after a successful save and reread; on any failure the form stays
