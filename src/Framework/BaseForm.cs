@@ -28,15 +28,12 @@ namespace PELDEBEX.Client.Framework
         }
 
         /// <summary>
-        /// A primary module is the one that performs the action for the whole client.
+        /// A primary module would perform the action for the whole client; no module of this
+        /// program is one.
         /// </summary>
         public void AddSupportedAction(string key, ActionModuleHandler handler, bool primary = false)
         {
             _actions[key] = handler;
-            if (primary)
-            {
-                ModuleInfoCollection.InstanceOf()[key].PrimaryModule = this;
-            }
         }
 
         /// <summary>

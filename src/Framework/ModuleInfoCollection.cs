@@ -10,8 +10,6 @@ namespace PELDEBEX.Client.Framework
     {
         private static readonly ModuleInfoCollection Instance = new ModuleInfoCollection();
 
-        private readonly Dictionary<string, ModuleInfo> _modules = new Dictionary<string, ModuleInfo>();
-
         public static DefaultModule DefaultModule { get; } = new DefaultModule();
 
         public static ModuleInfoCollection InstanceOf()
@@ -19,32 +17,15 @@ namespace PELDEBEX.Client.Framework
             return Instance;
         }
 
-        public ModuleInfo this[string key]
-        {
-            get
-            {
-                if (!_modules.TryGetValue(key, out var moduleInfo))
-                {
-                    moduleInfo = new ModuleInfo();
-                    _modules.Add(key, moduleInfo);
-                }
-                return moduleInfo;
-            }
-        }
+        public ModuleInfo this[string key] => new ModuleInfo();
     }
 
     public sealed class ModuleInfo
     {
-        private IModule _primaryModule;
-
         /// <summary>
-        /// The module registered as primary for the action, else the default module.
+        /// No module of this program registers as primary, so the default module answers.
         /// </summary>
-        public IModule PrimaryModule
-        {
-            get { return _primaryModule ?? ModuleInfoCollection.DefaultModule; }
-            set { _primaryModule = value; }
-        }
+        public IModule PrimaryModule => ModuleInfoCollection.DefaultModule;
     }
 
     /// <summary>
