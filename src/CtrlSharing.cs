@@ -28,7 +28,7 @@ namespace PELDEBEX.Client.Entity
         /// True only while LoadSharing or NewSharing fills chkUsers. OnUserItemCheck then stays
         /// silent, so building the list never reports a user edit.
         /// </summary>
-        private bool _isLoaded = false;
+        private bool _isLoading = false;
         private event EventHandler _modified;
         
         public event EventHandler Modified
@@ -59,7 +59,7 @@ namespace PELDEBEX.Client.Entity
         {
             chkUsers.UnCheckAll();
 
-            // CheckAll is followed by an explicit raise here, so listeners hear of the bulk change
+            // UnCheckAll is followed by an explicit raise here, so listeners hear of the bulk change
             // from this handler. The event args are null, so handlers must not read them.
             _modified?.Invoke(this, null);
         }
@@ -96,7 +96,7 @@ namespace PELDEBEX.Client.Entity
         {
             // 1. Đặt các điều khiển về trạng thái mặc định
             // Đánh dấu đang ở chế độ LoadSharing để tránh xử lý không cần thiết khi ItemCheck được gọi
-            _isLoaded = true;
+            _isLoading = true;
             try
             {
                 // Xóa tất cả các checkbox đang hiển thị trong control chkUsers
@@ -153,7 +153,7 @@ namespace PELDEBEX.Client.Entity
                     // 5. Xác định những người dùng được phép truy cập
 
                     // HashSet để lưu ID của người dùng được phép truy cập thư mục này
-                    HashSet<Guid> allowedUsersDictionary = new HashSet<Guid>();
+                    HashSet<Guid> allowedUsers = new HashSet<Guid>();
 
                     // Thêm người dùng từ thư mục cha vào HashSet
                     // Theo business rule: người dùng chỉ được chia sẻ nếu thư mục cha cũng chia sẻ cho người đó
@@ -162,7 +162,7 @@ namespace PELDEBEX.Client.Entity
                         // A user can be offered only if the parent is also shared with them.
                         // HashSet.Add ignores repeats, so duplicate ids in the parent list are
                         // harmless.
-                        allowedUsersDictionary.Add(userId);
+                        allowedUsers.Add(userId);
                     }
 
                     // Thêm chủ sở hữu của thư mục cha vào HashSet (nếu chưa có)
@@ -170,7 +170,7 @@ namespace PELDEBEX.Client.Entity
                     {
                         // The parent's owner stays offered even when not in the parent's share list.
                         // The test compares against LoginContactId, not LoginUserId.
-                        allowedUsersDictionary.Add(parent.Category.OwnerId);
+                        allowedUsers.Add(parent.Category.OwnerId);
                     }
 
                     // Cập nhật trạng thái checked cho những người dùng đã được chia sẻ trong thư mục này
@@ -183,20 +183,20 @@ namespace PELDEBEX.Client.Entity
                     }
 
                     // 6 & 7. Thêm những người dùng được phép vào list control chkUsers
-                    foreach (var userLogin in allUsersCheckStateDictionary)
+                    foreach (var userCheckState in allUsersCheckStateDictionary)
                     {
                         // Kiểm tra xem người dùng có tồn tại trong từ điển thông tin người dùng và 
                         // không phải là chủ sở hữu của thư mục
-                        if (allUsersDictionary.ContainsKey(userLogin.Key) && userLogin.Key != category.Category.OwnerId)
+                        if (allUsersDictionary.ContainsKey(userCheckState.Key) && userCheckState.Key != category.Category.OwnerId)
                         {
                             // Chuyển đổi giá trị boolean thành CheckState
-                            CheckState checkState = userLogin.Value ? CheckState.Checked : CheckState.Unchecked;
+                            CheckState checkState = userCheckState.Value ? CheckState.Checked : CheckState.Unchecked;
 
                             // Kiểm tra quyền truy cập - chỉ hiển thị người dùng được phép
-                            if (allowedUsersDictionary.Contains(userLogin.Key))
+                            if (allowedUsers.Contains(userCheckState.Key))
                             {
                                 // Thêm người dùng vào list control với tên tương ứng và trạng thái checked phù hợp
-                                chkUsers.Items.Add(userLogin.Key, allUsersDictionary[userLogin.Key].Name, checkState, true);
+                                chkUsers.Items.Add(userCheckState.Key, allUsersDictionary[userCheckState.Key].Name, checkState, true);
                             }
                         }
                     }
@@ -212,8 +212,8 @@ namespace PELDEBEX.Client.Entity
             }
             finally
             {
-                // Đặt lại cờ _isLoaded = false khi hoàn thành việc load
-                _isLoaded = false;
+                // Đặt lại cờ _isLoading = false khi hoàn thành việc load
+                _isLoading = false;
             }
         }
 
@@ -234,7 +234,7 @@ namespace PELDEBEX.Client.Entity
         {
             // 1. Đặt các điều khiển về trạng thái mặc định
             // Đánh dấu đang ở chế độ NewSharing để tránh xử lý không cần thiết khi ItemCheck được gọi
-            _isLoaded = true;
+            _isLoading = true;
             try
             {
                 // Xóa tất cả các checkbox đang hiển thị trong control chkUsers
@@ -342,21 +342,21 @@ namespace PELDEBEX.Client.Entity
                         }
 
                         // 6 & 7. Thêm những người dùng từ thư mục cha vào list control chkUsers
-                        foreach (var userLogin in allUsersCheckStateDictionary)
+                        foreach (var userCheckState in allUsersCheckStateDictionary)
                         {
                             // Loại bỏ người dùng hiện tại khỏi danh sách chia sẻ
-                            if (userLogin.Key != Global.Global.LoginUserId)
+                            if (userCheckState.Key != Global.Global.LoginUserId)
                             {
                                 // Chuyển đổi giá trị boolean thành CheckState
-                                CheckState checkState = userLogin.Value ? CheckState.Checked : CheckState.Unchecked;
+                                CheckState checkState = userCheckState.Value ? CheckState.Checked : CheckState.Unchecked;
 
                                 // Chỉ thêm những người dùng được đánh dấu trong thư mục cha
                                 // A parent share or owner missing from the user cache is skipped, as in
                                 // LoadSharing.
-                                if (userLogin.Value && allUsersDictionary.ContainsKey(userLogin.Key))
+                                if (userCheckState.Value && allUsersDictionary.ContainsKey(userCheckState.Key))
                                 {
                                     // Thêm người dùng vào list control với tên tương ứng và trạng thái checked phù hợp
-                                    chkUsers.Items.Add(userLogin.Key, allUsersDictionary[userLogin.Key].Name, checkState, true);
+                                    chkUsers.Items.Add(userCheckState.Key, allUsersDictionary[userCheckState.Key].Name, checkState, true);
                                 }
                             }
                         }
@@ -372,8 +372,8 @@ namespace PELDEBEX.Client.Entity
             }
             finally
             {
-                // Đặt lại cờ _isLoaded = false khi hoàn thành việc load
-                _isLoaded = false;
+                // Đặt lại cờ _isLoading = false khi hoàn thành việc load
+                _isLoading = false;
             }
         }
 
@@ -393,10 +393,10 @@ namespace PELDEBEX.Client.Entity
 
         private void OnUserItemCheck(object sender, DevExpress.XtraEditors.Controls.ItemCheckEventArgs e)
         {
-            if (_isLoaded) // Không có event khi đang loading
+            if (_isLoading) // Không có event khi đang loading
                 return;
 
-            // Reached only for user clicks, because loads set _isLoaded first.
+            // Reached only for user clicks, because loads set _isLoading first.
             _modified?.Invoke(this, null);
         }
 
