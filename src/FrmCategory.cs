@@ -67,7 +67,7 @@ namespace PELDEBEX.Client.Entity
 
         private bool _modified = false;
 
-        private readonly EntityListConfig _emtityListConfig;
+        private readonly EntityListConfig _entityListConfig;
 
         protected override void Dispose(bool disposing)
         {
@@ -89,7 +89,7 @@ namespace PELDEBEX.Client.Entity
         {
             _server = global::PELDEBEX.Client.Access.Proxy.ServerProvider.Server;
 
-            _emtityListConfig = global::PELDEBEX.Client.Config.EntityList.Category;
+            _entityListConfig = global::PELDEBEX.Client.Config.EntityList.Category;
 
             InitializeComponent();
 
@@ -130,7 +130,7 @@ namespace PELDEBEX.Client.Entity
             _btnApply.Enabled = false;
             // CheckedChanged is not hooked yet at this point, so the handler is called directly to
             // apply the stored on-top setting.
-            _chkShowTopmost.Checked = _emtityListConfig.TopMost;
+            _chkShowTopmost.Checked = _entityListConfig.TopMost;
             ChkShowTopmost_CheckedChanged(this, null);
 
             _picIcon.Image = Control32IconList.ImageList.Images[Control32IconList.CategoryRoot];
@@ -230,10 +230,10 @@ namespace PELDEBEX.Client.Entity
         private EventArgs HandleLoadForm(object sender, object data, EventArgs e)
         {
             _mode = Mode.Load;
-            var localGuid = ((LoadFormArgs)e).Entity.Id;
+            var categoryId = ((LoadFormArgs)e).Entity.Id;
             try
             {
-                _categoryLong = CategoryDB.Read(localGuid);
+                _categoryLong = CategoryDB.Read(categoryId);
             }
             catch (Exception ex)
             {
@@ -284,7 +284,7 @@ namespace PELDEBEX.Client.Entity
         {
             // This holds the user's on-top choice so it can be restored after the save calls force
             // TopMost on.
-            var permitChange = this.TopMost;
+            var userTopMost = this.TopMost;
 
             _ctrlName.GetName(_categoryLong.Category);
             _ctrlComment.GetComment(_categoryLong.Category);
@@ -371,7 +371,7 @@ namespace PELDEBEX.Client.Entity
             }
             finally
             {
-                this.TopMost = permitChange;
+                this.TopMost = userTopMost;
             }
 
             // After a successful save the form counts as clean. The mode switches to Load so the
@@ -394,7 +394,7 @@ namespace PELDEBEX.Client.Entity
                 }
                 finally
                 {
-                    this.TopMost = permitChange;
+                    this.TopMost = userTopMost;
                 }
             }
 
@@ -650,7 +650,7 @@ namespace PELDEBEX.Client.Entity
             {
                 // The current TopMost value is stored, so the next dialog opens with the same
                 // choice.
-                _emtityListConfig.TopMost = this.TopMost;
+                _entityListConfig.TopMost = this.TopMost;
                 global::PELDEBEX.Client.Config.EntityList.InstanceOf().SaveConfig();
             }
         }
