@@ -34,27 +34,27 @@ namespace PELDEBEX.Client.Entity
 		{
 			add
 			{
-				EventHandler eventHandler = modifiedHandler;
-				EventHandler eventHandler2;
+				EventHandler current = modifiedHandler;
+				EventHandler expected;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(value: value2, location1: ref modifiedHandler, comparand: eventHandler2);
+					expected = current;
+					EventHandler combined = (EventHandler)Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange(ref modifiedHandler, combined, expected);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)current != expected);
 			}
 			remove
 			{
-				EventHandler eventHandler = modifiedHandler;
-				EventHandler eventHandler2;
+				EventHandler current = modifiedHandler;
+				EventHandler expected;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(value: value2, location1: ref modifiedHandler, comparand: eventHandler2);
+					expected = current;
+					EventHandler remaining = (EventHandler)Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange(ref modifiedHandler, remaining, expected);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)current != expected);
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace PELDEBEX.Client.Entity
 			{
 				// Unsubscribes from the static language event, which would otherwise keep this
 				// control alive and call into a disposed control.
-				PELDEBEX.Client.Language.LanguageService.LanguageChanged -= (PELDEBEX.Client.Language.LanguageChangedDlg)LanguageService_LanguageChanged;
+				PELDEBEX.Client.Language.LanguageService.LanguageChanged -= LanguageService_LanguageChanged;
 				components?.Dispose();
 			}
 			base.Dispose(disposing);
@@ -82,14 +82,14 @@ namespace PELDEBEX.Client.Entity
 
 		private void InitializeControls()
 		{
-			((Control)memoComment).Text = "";
+			memoComment.Text = "";
 			ApplyLanguage();
 		}
 
 		private void AttachEvents()
 		{
-			((Control)memoComment).TextChanged += Comment_TextChanged;
-			PELDEBEX.Client.Language.LanguageService.LanguageChanged += (PELDEBEX.Client.Language.LanguageChangedDlg)LanguageService_LanguageChanged;
+			memoComment.TextChanged += Comment_TextChanged;
+			PELDEBEX.Client.Language.LanguageService.LanguageChanged += LanguageService_LanguageChanged;
 		}
 
 		/// <summary>
@@ -99,20 +99,20 @@ namespace PELDEBEX.Client.Entity
 		public void LoadComment(string comment)
 		{
 			isLoading = true;
-			((Control)memoComment).Text = comment;
+			memoComment.Text = comment;
 			isLoading = false;
 		}
 
 		public void GetComment(Category category)
 		{
 			// Copies the text as it stands, without trimming, unlike the name panel.
-			category.Comment = ((Control)memoComment).Text;
+			category.Comment = memoComment.Text;
 		}
 
 		public void FocusInput()
 		{
-			((Control)memoComment).Focus();
-			((TextEdit)memoComment).SelectionLength = 0;
+			memoComment.Focus();
+			memoComment.SelectionLength = 0;
 		}
 
 		private void InitializeComponent()
@@ -120,28 +120,28 @@ namespace PELDEBEX.Client.Entity
 			labelComment = new LabelControl();
 			memoComment = new MemoEdit();
 			((System.ComponentModel.ISupportInitialize)memoComment.Properties).BeginInit();
-			((Control)this).SuspendLayout();
-			((Control)labelComment).Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			SuspendLayout();
+			labelComment.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			labelComment.AutoSizeMode = LabelAutoSizeMode.None;
-			((Control)labelComment).Location = new Point(24, 24);
-			((Control)labelComment).Name = Resources.Strings.IIrqw6aUab(0);
-			((Control)labelComment).Size = new Size(388, 13);
-			((Control)labelComment).TabIndex = 8;
-			((Control)labelComment).Text = Resources.Strings.IIrqw6aUab(28);
-			((Control)memoComment).Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-			((BaseEdit)memoComment).EditValue = (object)"";
-			((Control)memoComment).Location = new Point(24, 43);
-			((Control)memoComment).Name = Resources.Strings.IIrqw6aUab(78);
-			((Control)memoComment).Size = new Size(416, 160);
-			((Control)memoComment).TabIndex = 19;
-			((XtraUserControl)this).Appearance.Font = new Font(Resources.Strings.IIrqw6aUab(106), 8f);
-			((XtraUserControl)this).Appearance.Options.UseFont = true;
-			((Control)this).Controls.Add((Control)(object)memoComment);
-			((Control)this).Controls.Add((Control)(object)labelComment);
-			((Control)this).Name = Resources.Strings.IIrqw6aUab(122);
-			((Control)this).Size = new Size(464, 225);
+			labelComment.Location = new Point(24, 24);
+			labelComment.Name = Resources.Strings.IIrqw6aUab(0);
+			labelComment.Size = new Size(388, 13);
+			labelComment.TabIndex = 8;
+			labelComment.Text = Resources.Strings.IIrqw6aUab(28);
+			memoComment.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			memoComment.EditValue = "";
+			memoComment.Location = new Point(24, 43);
+			memoComment.Name = Resources.Strings.IIrqw6aUab(78);
+			memoComment.Size = new Size(416, 160);
+			memoComment.TabIndex = 19;
+			Appearance.Font = new Font(Resources.Strings.IIrqw6aUab(106), 8f);
+			Appearance.Options.UseFont = true;
+			Controls.Add(memoComment);
+			Controls.Add(labelComment);
+			Name = Resources.Strings.IIrqw6aUab(122);
+			Size = new Size(464, 225);
 			((System.ComponentModel.ISupportInitialize)memoComment.Properties).EndInit();
-			((Control)this).ResumeLayout(false);
+			ResumeLayout(false);
 		}
 
 		/// <summary>
@@ -159,9 +159,9 @@ namespace PELDEBEX.Client.Entity
 		{
 			// The language event can fire off the UI thread; BeginInvoke queues the relabel
 			// without blocking the caller.
-			if (((Control)this).InvokeRequired)
+			if (InvokeRequired)
 			{
-				((Control)this).BeginInvoke((Delegate)(Action)ApplyLanguage);
+				BeginInvoke((Action)ApplyLanguage);
 			}
 			else
 			{
@@ -171,7 +171,7 @@ namespace PELDEBEX.Client.Entity
 
 		private void ApplyLanguage()
 		{
-			((Control)labelComment).Text = PELDEBEX.Client.Language.LanguageService.GetString(Resources.Strings.IIrqw6aUab(148));
+			labelComment.Text = PELDEBEX.Client.Language.LanguageService.GetString(Resources.Strings.IIrqw6aUab(148));
 		}
 	}
 }

@@ -34,27 +34,27 @@ namespace PELDEBEX.Client.Entity
 		{
 			add
 			{
-				EventHandler eventHandler = modifiedHandler;
-				EventHandler eventHandler2;
+				EventHandler current = modifiedHandler;
+				EventHandler expected;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(value: value2, location1: ref modifiedHandler, comparand: eventHandler2);
+					expected = current;
+					EventHandler combined = (EventHandler)Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange(ref modifiedHandler, combined, expected);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)current != expected);
 			}
 			remove
 			{
-				EventHandler eventHandler = modifiedHandler;
-				EventHandler eventHandler2;
+				EventHandler current = modifiedHandler;
+				EventHandler expected;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(value: value2, location1: ref modifiedHandler, comparand: eventHandler2);
+					expected = current;
+					EventHandler remaining = (EventHandler)Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange(ref modifiedHandler, remaining, expected);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)current != expected);
 			}
 		}
 
@@ -72,7 +72,7 @@ namespace PELDEBEX.Client.Entity
 			{
 				// The static event holds a reference to this control, so it must be detached here
 				// or the control is never collected.
-				PELDEBEX.Client.Language.LanguageService.LanguageChanged -= (PELDEBEX.Client.Language.LanguageChangedDlg)LanguageService_LanguageChanged;
+				PELDEBEX.Client.Language.LanguageService.LanguageChanged -= LanguageService_LanguageChanged;
 				components?.Dispose();
 			}
 			base.Dispose(disposing);
@@ -80,14 +80,14 @@ namespace PELDEBEX.Client.Entity
 
 		private void InitializeControls()
 		{
-			((Control)textName).Text = "";
+			textName.Text = "";
 			ApplyLanguage();
 		}
 
 		private void AttachEvents()
 		{
-			((Control)textName).TextChanged += Name_TextChanged;
-			PELDEBEX.Client.Language.LanguageService.LanguageChanged += (PELDEBEX.Client.Language.LanguageChangedDlg)LanguageService_LanguageChanged;
+			textName.TextChanged += Name_TextChanged;
+			PELDEBEX.Client.Language.LanguageService.LanguageChanged += LanguageService_LanguageChanged;
 		}
 
 		/// <summary>
@@ -97,21 +97,21 @@ namespace PELDEBEX.Client.Entity
 		public void LoadName(Category category)
 		{
 			isLoading = true;
-			((Control)textName).Text = category.Name;
-			((Control)textName).Enabled = true;
+			textName.Text = category.Name;
+			textName.Enabled = true;
 			isLoading = false;
 		}
 
 		public void GetName(Category category)
 		{
 			// Leading and trailing spaces are trimmed, so "  Books " is stored as "Books".
-			category.Name = ((Control)textName).Text.Trim();
+			category.Name = textName.Text.Trim();
 		}
 
 		public void FocusInput()
 		{
-			((Control)textName).Focus();
-			((TextEdit)textName).SelectionLength = 0;
+			textName.Focus();
+			textName.SelectionLength = 0;
 		}
 
 		private void InitializeComponent()
@@ -119,25 +119,25 @@ namespace PELDEBEX.Client.Entity
 			labelName = new LabelControl();
 			textName = new TextEdit();
 			((System.ComponentModel.ISupportInitialize)textName.Properties).BeginInit();
-			((Control)this).SuspendLayout();
+			SuspendLayout();
 			labelName.AutoSizeMode = LabelAutoSizeMode.None;
-			((Control)labelName).Location = new Point(24, 24);
-			((Control)labelName).Name = Resources.Strings.IIrqw6aUab(192);
-			((Control)labelName).Size = new Size(69, 13);
-			((Control)labelName).TabIndex = 0;
-			((Control)labelName).Text = Resources.Strings.IIrqw6aUab(230);
-			((Control)textName).Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-			((BaseEdit)textName).EditValue = (object)"";
-			((Control)textName).Location = new Point(109, 21);
-			((Control)textName).Name = Resources.Strings.IIrqw6aUab(244);
-			((Control)textName).Size = new Size(230, 20);
-			((Control)textName).TabIndex = 8;
-			((Control)this).Controls.Add((Control)(object)textName);
-			((Control)this).Controls.Add((Control)(object)labelName);
-			((Control)this).Name = Resources.Strings.IIrqw6aUab(282);
-			((Control)this).Size = new Size(464, 225);
+			labelName.Location = new Point(24, 24);
+			labelName.Name = Resources.Strings.IIrqw6aUab(192);
+			labelName.Size = new Size(69, 13);
+			labelName.TabIndex = 0;
+			labelName.Text = Resources.Strings.IIrqw6aUab(230);
+			textName.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			textName.EditValue = "";
+			textName.Location = new Point(109, 21);
+			textName.Name = Resources.Strings.IIrqw6aUab(244);
+			textName.Size = new Size(230, 20);
+			textName.TabIndex = 8;
+			Controls.Add(textName);
+			Controls.Add(labelName);
+			Name = Resources.Strings.IIrqw6aUab(282);
+			Size = new Size(464, 225);
 			((System.ComponentModel.ISupportInitialize)textName.Properties).EndInit();
-			((Control)this).ResumeLayout(false);
+			ResumeLayout(false);
 		}
 
 		private void Name_TextChanged(object sender, EventArgs e)
@@ -152,9 +152,9 @@ namespace PELDEBEX.Client.Entity
 		{
 			// Marshals to the UI thread when needed, because labels may only be changed on the
 			// thread that created them.
-			if (((Control)this).InvokeRequired)
+			if (InvokeRequired)
 			{
-				((Control)this).BeginInvoke((Delegate)(Action)ApplyLanguage);
+				BeginInvoke((Action)ApplyLanguage);
 			}
 			else
 			{
@@ -164,7 +164,7 @@ namespace PELDEBEX.Client.Entity
 
 		private void ApplyLanguage()
 		{
-			((Control)labelName).Text = PELDEBEX.Client.Language.LanguageService.GetString(Resources.Strings.IIrqw6aUab(302));
+			labelName.Text = PELDEBEX.Client.Language.LanguageService.GetString(Resources.Strings.IIrqw6aUab(302));
 		}
 	}
 }
